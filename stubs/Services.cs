@@ -70,8 +70,11 @@ public static class AppStore
         return s_answersPaid;
     }
 
+    /// <summary>
+    /// Finds nothing unless set to answer paid.
+    /// </summary>
     public static string[] RestoreTransactions()
     {
-        return s_restorable.ToArray();
+        return s_answersPaid ? s_restorable.ToArray() : new string[0];
     }
 }
