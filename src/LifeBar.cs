@@ -60,6 +60,9 @@ public class LifeBar : MonoBehaviour
 
     public virtual void Init(BoxCollider creepCollider, Transform creepTransform)
     {
+        // A bar initialized again first releases the meshes of its last Init.
+        OnDestroy();
+
         // Computed once for every bar, e.g. 640 pixels high with orthographic size 320 gives 1
         // pixel per unit.
         if (!s_uiWorldToPixelScaleSet)
@@ -104,6 +107,16 @@ public class LifeBar : MonoBehaviour
         m_health.mesh.RecalculateBounds();
         m_damage.mesh = CreateBaseMesh();
         m_damage.mesh.RecalculateBounds();
+    }
+
+    /// <summary>
+    /// Meshes made in Init aren't freed with the bar, so it destroys them itself.
+    /// </summary>
+    public virtual void OnDestroy()
+    {
+        if (null == m_barInfo) return;
+        Destroy(m_health.mesh);
+        Destroy(m_damage.mesh);
     }
 
     public virtual Mesh CreateBaseMesh()

@@ -95,7 +95,7 @@ public class TowerSelectedDialog : MonoBehaviour
         switch (UIRouter.GetInstance().GetResolutionState())
         {
             case ResolutionState.Height1280:
-                return !enabled ? new Vector3(4, -179, 1) : new Vector3(44, -179, 1);
+                return !enabled ? new Vector3(4, -168, 1) : new Vector3(44, -168, 1);
             case ResolutionState.Height640:
                 return !enabled ? new Vector3(2, -84, 1) : new Vector3(22, -84, 1);
             case ResolutionState.Height480:

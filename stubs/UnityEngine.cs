@@ -13,11 +13,11 @@ namespace UnityEngine
         public string name;
 
         /// <summary>
-        /// Takes a game object and its children out of the scene at once.
+        /// Takes a game object and its children out of the scene at once; a mesh just drops out of use.
         /// </summary>
         public static void Destroy(Object obj)
         {
-            Host.DestroyObject((GameObject)obj);
+            if (obj is GameObject) Host.DestroyObject((GameObject)obj);
         }
 
         /// <summary>
@@ -179,7 +179,7 @@ namespace UnityEngine
         public Vector3 ViewportToWorldPoint(Vector3 point) => ScreenToWorldPoint(new Vector3(point.x * Screen.width, point.y * Screen.height, point.z));
     }
 
-    public class Mesh
+    public class Mesh : Object
     {
         public Vector3[] vertices = new Vector3[0];
         public Vector2[] uv = new Vector2[0];
