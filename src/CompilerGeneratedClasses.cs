@@ -214,11 +214,3 @@ public enum WeaponType
     InstantDamage,
     None,
 }
-
-namespace CompilerGenerated
-{
-    /// <summary>
-    /// A callback with no arguments, such as the range indicator and resource callbacks.
-    /// </summary>
-    public delegate void cy();
-}

@@ -12,14 +12,14 @@ public class GameControl : MonoBehaviour
     [HideInInspector]
     public GameState m_gameState;
 
-    private CompilerGenerated.cy m_resourceCallbacks = null;
+    private Action m_resourceCallbacks = null;
 
-    public virtual void AddResourceCallback(CompilerGenerated.cy callback)
+    public virtual void AddResourceCallback(Action callback)
     {
         m_resourceCallbacks += callback;
     }
 
-    public virtual void RemoveResourceCallback(CompilerGenerated.cy callback)
+    public virtual void RemoveResourceCallback(Action callback)
     {
         m_resourceCallbacks -= callback;
     }

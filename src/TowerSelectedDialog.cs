@@ -25,9 +25,9 @@ public class TowerSelectedDialog : MonoBehaviour
     public UIButton m_backgroundUIButton;
 
     [HideInInspector]
-    public CompilerGenerated.cy m_rangeIndicatorHeldCallback;
+    public Action m_rangeIndicatorHeldCallback;
     [HideInInspector]
-    public CompilerGenerated.cy m_rangeIndicatorClearedCallback;
+    public Action m_rangeIndicatorClearedCallback;
 
     private bool m_tappedOnce = false;
     public bool m_disableSale = false;
