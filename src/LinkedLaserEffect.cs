@@ -9,10 +9,6 @@ public class LinkedLaserEffect : MonoBehaviour
     [HideInInspector]
     public Tower m_towerTwo;
 
-    public LinkedLaserEffect()
-    {
-    }
-
     public virtual void Initialize(Tower towerOne, Tower towerTwo)
     {
         m_towerOne = towerOne;
@@ -24,15 +20,7 @@ public class LinkedLaserEffect : MonoBehaviour
 	/// </summary>
 	public virtual bool LinksTowers(Tower towerOne, Tower towerTwo)
 	{
-		bool result = ( m_towerOne == towerOne );
-		if (result)
-			result = ( m_towerTwo == towerTwo );
-		if (!result)
-		{
-			result = ( m_towerOne == towerTwo );
-			if (result)
-				result = ( m_towerTwo == towerOne );
-		}
-		return result;
+		return (m_towerOne == towerOne && m_towerTwo == towerTwo) ||
+		       (m_towerOne == towerTwo && m_towerTwo == towerOne);
     }
 }
